@@ -236,15 +236,12 @@ namespace ButtonToggleControl
             set
             {
                 // Every assignment, including the same value again, reloads the image set and
-                // tooltip and stops the blink while enabled.
+                // tooltip and stops the blink.
                 btnState = value;
 
                 SetButtonImage(value);
 
-                if (Enabled)
-                {
-                    System_SetTimer();
-                }
+                System_SetTimer();
             }
         }
         #endregion
@@ -304,8 +301,8 @@ namespace ButtonToggleControl
 
         /// <summary>
         /// Order: normal up, down, hover, disabled, then the same four for the down state. Anything
-        /// other than 8 entries, or a null first entry, is ignored. The control takes the size of
-        /// entry 0, and the inner button gets the normal set.
+        /// other than 8 entries, or a null first entry, is ignored. The control and the inner button
+        /// take the size of entry 0, and the inner button shows the set of the current state.
         /// </summary>
         public void SetButtonImage(Image[] imageTable)
         {
@@ -328,6 +325,8 @@ namespace ButtonToggleControl
 
             Image[] img = new Image[4] { img_normal_up, img_normal_down, img_normal_hover, img_normal_disabled };
             myButton.SetImages(img);
+            if (State == ToggleState.Down)
+                myButton.ChangeImages(new Image[4] { img_down_up, img_down_down, img_down_hover, img_down_disabled });
         }
 
 
@@ -351,8 +350,7 @@ namespace ButtonToggleControl
             this.textNormal = textNormal;
             this.textDown = textDown;
             this.textDisabled = textDisabled;
-            // Shows the normal text whatever the current state or enabled flag is.
-            myButton.Tooltip = textNormal;
+            SetTooltipMessage(Enabled);
         }
         public string ButtonText
         {
@@ -467,12 +465,12 @@ namespace ButtonToggleControl
             {
                 ToggleDETimer = new Timer();
                 ToggleDETimer.Tick += new EventHandler(MonitorDETimeTick);
-                // Reset only when the timer is made, so the first tick shows the animation image.
-                upImageSettingFlag = false;
             }
 
             if (startFlag == true)
             {
+                // Reset on every start, so the first tick shows the animation image.
+                upImageSettingFlag = false;
                 // One tick per second, so one full blink cycle, animation image then down image,
                 // takes 2 s.
                 ToggleDETimer.Interval = 1000;
