@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
-using ButtonToggleControl;
 using Xunit;
 
 namespace ButtonToggleControl.Tests
