@@ -13,7 +13,7 @@ namespace ButtonToggleControl
         #region Animation image
         /// <summary>
         /// Created lazily on the first press into Down when animation is in use, and reused after
-        /// that; it is only stopped here, never disposed.
+        /// that; it is disposed with the control.
         /// </summary>
         private Timer ToggleDETimer = null;
 
@@ -156,6 +156,10 @@ namespace ButtonToggleControl
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (ToggleDETimer != null))
+            {
+                ToggleDETimer.Dispose();
             }
             base.Dispose(disposing);
         }

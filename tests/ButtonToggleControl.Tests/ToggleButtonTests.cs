@@ -246,6 +246,13 @@ namespace ButtonToggleControl.Tests
             toggle.State = ToggleButton.ToggleState.Up;
             Pump(1300);
             Assert.Same(images[0], Inner(toggle).ButtonImage);
+
+            // Disposing the control while Down stops the blink.
+            toggle.PerformClick();
+            ButtonControl.Button button = Inner(toggle);
+            toggle.Dispose();
+            Pump(1300);
+            Assert.Same(images[4], button.ButtonImage);
         }
     }
 }
