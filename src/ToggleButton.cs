@@ -327,8 +327,7 @@ namespace ButtonToggleControl
 
             this.Size = new System.Drawing.Size(img_normal_up.Width, img_normal_up.Height);
 
-            Image[] img = new Image[4] { img_normal_up, img_normal_down, img_normal_hover, img_normal_disabled };
-            myButton.SetImages(img);
+            myButton.SetImages(new Image[4] { img_normal_up, img_normal_down, img_normal_hover, img_normal_disabled });
             if (State == ToggleState.Down)
                 myButton.ChangeImages(new Image[4] { img_down_up, img_down_down, img_down_hover, img_down_disabled });
         }
@@ -337,11 +336,11 @@ namespace ButtonToggleControl
         /// <summary>
         /// Only UpEnable is handled; the image is shown at once only while the state is Up.
         /// </summary>
-        public void SetButtonImage(ImageStatusType status, Image i1)
+        public void SetButtonImage(ImageStatusType status, Image image)
         {
             if (status == ImageStatusType.UpEnable)
             {
-                this.img_normal_up = i1;
+                this.img_normal_up = image;
                 if (State == ToggleState.Up)
                 {
                     myButton.ButtonImage = this.img_normal_up;
@@ -394,16 +393,14 @@ namespace ButtonToggleControl
             {
                 case ToggleState.Up:
                     {
-                        Image[] img = new Image[4] { img_normal_up, img_normal_down, img_normal_hover, img_normal_disabled };
-                        myButton.ChangeImages(img);
+                        myButton.ChangeImages(new Image[4] { img_normal_up, img_normal_down, img_normal_hover, img_normal_disabled });
 
                         myButton.Tooltip = this.textNormal;
                     }
                     break;
                 case ToggleState.Down:
                     {
-                        Image[] img = new Image[4] { img_down_up, img_down_down, img_down_hover, img_down_disabled };
-                        myButton.ChangeImages(img);
+                        myButton.ChangeImages(new Image[4] { img_down_up, img_down_down, img_down_hover, img_down_disabled });
 
                         myButton.Tooltip = this.textDown;
                     }
@@ -411,15 +408,14 @@ namespace ButtonToggleControl
             }
         }
 
-        private void SetTooltipMessage(bool sts)
+        private void SetTooltipMessage(bool isActive)
         {
-            // Stands for the enabled or visible value, so true selects the state tooltip.
-            bool STS_ON = true;
-            if (sts == false)
+            // isActive is the enabled or visible value, so true selects the state tooltip.
+            if (isActive == false)
             {
                 myButton.Tooltip = this.textDisabled;
             }
-            else if (sts == STS_ON)
+            else
             {
                 myButton.Tooltip = (State == ToggleState.Up) ? this.textNormal : this.textDown;
             }
